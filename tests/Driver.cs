@@ -80,7 +80,7 @@ namespace Introduction.Tests
 
 		/// <summary>
 		/// Answers the next dialog titled Title: each action sets a control ("Name=Value"), notes
-		/// the rows of a list view in Messages ("?Name") or presses a button by its name or text.
+		/// what a control shows in Messages ("?Name") or presses a button by its name or text.
 		/// </summary>
 		public void Answer(string Title, params string[] Actions)
 		{
@@ -126,19 +126,27 @@ namespace Introduction.Tests
 		}
 
 		/// <summary>
-		/// The rows of a list view, each as its texts joined by " | ".
+		/// What a user reads in a control: the rows of a list view, each as its texts joined by
+		/// " | ", whether a check box is checked, the date of a picker, or the text.
 		/// </summary>
-		public ArrayList Rows(Form Form, string Name)
+		public string Value(Form Form, string Name)
 		{
+			Control vControl = Find(Form, Name);
+			if (vControl is CheckBox)
+				return ((CheckBox)vControl).Checked.ToString();
+			if (vControl is DateTimePicker)
+				return ((DateTimePicker)vControl).Value.ToShortDateString();
+			if (!(vControl is ListView))
+				return vControl.Text;
 			ArrayList vRows = new ArrayList();
-			foreach (ListViewItem vItem in ((ListView)Find(Form, Name)).Items)
+			foreach (ListViewItem vItem in ((ListView)vControl).Items)
 			{
 				string vRow = vItem.Text;
 				for (int i = 1; i < vItem.SubItems.Count; i++)
 					vRow += " | " + vItem.SubItems[i].Text;
 				vRows.Add(vRow);
 			}
-			return vRows;
+			return String.Join(", ", (string[])vRows.ToArray(typeof(string)));
 		}
 
 		/// <summary>
@@ -180,7 +188,7 @@ namespace Introduction.Tests
 				{
 					int vPos = vAnswer[i].IndexOf('=');
 					if (vAnswer[i].StartsWith("?"))
-						Messages.Add(String.Join(", ", (string[])Rows(vForm, vAnswer[i].Substring(1)).ToArray(typeof(string))));
+						Messages.Add(Value(vForm, vAnswer[i].Substring(1)));
 					else if (vPos > 0)
 						Set(vForm, vAnswer[i].Substring(0, vPos), vAnswer[i].Substring(vPos + 1));
 					else
@@ -196,7 +204,7 @@ namespace Introduction.Tests
 
 		public void Dispose()
 		{
-			if (Form != null)
+			if (Form != null && !Form.IsDisposed)
 				Form.Close();
 			_Timer.Stop();
 			Directory.Delete(Folder, true);

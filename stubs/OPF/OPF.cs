@@ -30,7 +30,6 @@ namespace OPF
 
 	public enum PersistentFlags
 	{
-		None
 	}
 
 	/// <summary>
@@ -38,7 +37,7 @@ namespace OPF
 	/// </summary>
 	public class Persistent
 	{
-		private PersistentFlags _Flags = PersistentFlags.None;
+		private PersistentFlags _Flags;
 		private string _XmlDefinition = null;
 		private DynamicPropertiesManager _DynamicPropertiesManager = new DynamicPropertiesManager();
 		internal object _ID = null;

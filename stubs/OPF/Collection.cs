@@ -63,6 +63,8 @@ namespace OPF.Collections
 		public void Save()
 		{
 			SingleInProcessObjectBroker vBroker = Main.ObjectBroker;
+			CollectionSqlDataManager vCollectionDataManager = (CollectionSqlDataManager)vBroker.GetDataManager(GetType());
+			PersistentSqlDataManager vDataManager = (PersistentSqlDataManager)vBroker.GetDataManager(vCollectionDataManager._PersistentType);
 			_SavedDeleted = (ArrayList)_Deleted.Clone();
 			_SavedNew.Clear();
 			foreach (Persistent vPersistent in _Items)
@@ -71,10 +73,10 @@ namespace OPF.Collections
 			vBroker.Saving(this);
 
 			foreach (Persistent vPersistent in _SavedDeleted)
-				((PersistentSqlDataManager)vBroker.GetDataManager(vPersistent.GetType())).Delete(vPersistent);
+				vDataManager.Delete(vPersistent);
 			_Deleted.Clear();
 			foreach (Persistent vPersistent in _Items)
-				((PersistentSqlDataManager)vBroker.GetDataManager(vPersistent.GetType())).Save(vPersistent);
+				vDataManager.Save(vPersistent);
 		}
 
 		internal void Restore()

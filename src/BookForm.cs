@@ -353,7 +353,7 @@ namespace Introduction
 			if (_Book.Released)
 				_Book.Releasedate = ReleasedDateTimePckr.Value.Date;
 			else
-				_Book.Releasedate = DateTime.Now.Date;
+				_Book.Releasedate = DateTime.MinValue;
 			
 			// The edited clone replaces the book's manager only once every check has passed.
 			_Book.DynamicPropertiesManager = _DynPropMan;
@@ -385,6 +385,7 @@ namespace Introduction
 				
 				UpdateDynPropsListView();
 			}
+			dlg.Dispose();
 		}
 		
 		private void UpdateDynPropsListView(){	

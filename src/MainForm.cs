@@ -285,6 +285,7 @@ namespace Introduction
 				_BCollection.Add(b);
 				UpdateListView();
 			}
+			form.Dispose();
 			UpdateControls();
 		}
 
@@ -301,6 +302,7 @@ namespace Introduction
 				{
 					UpdateListView();
 				}
+				form.Dispose();
 				UpdateControls();
 			}
 		}

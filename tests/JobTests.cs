@@ -95,7 +95,7 @@ namespace Introduction.Tests
 				vDriver.Click("EditBtn");
 
 				Assert.Equal(new object[] { "Emma", "Jane Austen", "Female", "True", new DateTime(1815, 12, 23).ToShortDateString(), DateTime.Today.ToShortDateString(), "" }, vDriver.Messages.ToArray());
-				Assert.Equal(Hobbit + ", " + Row("Emma, a novel", "Jane Austen (Female)", DateTime.Today) + ", " + Mansfield, vDriver.Value(vDriver.Form, "BookListView"));
+				Assert.Equal(Hobbit + ", " + Row("Emma, a novel", "Jane Austen (Female)", DateTime.MinValue) + ", " + Mansfield, vDriver.Value(vDriver.Form, "BookListView"));
 			}
 		}
 

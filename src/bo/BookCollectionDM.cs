@@ -5,7 +5,7 @@ using OPF;
 namespace Introduction.bo{
 	public class BookCollectionDM: CollectionSqlDataManager{
         string LoadAllSQL = @"select * from Books;";
-        string LoadByAuthorName = @"select * from Books where Author = :AuthorName";
+        string LoadByAuthorNameSQL = @"select * from Books where Author = :AuthorName";
 		
         /// <summary>
         /// Each name here is the key BookCollection passes to Load, so the two classes must stay in
@@ -13,7 +13,7 @@ namespace Introduction.bo{
         /// </summary>
         protected override void DefineCollections(){
 			base.DefineCollection("Book.LoadAll",LoadAllSQL); 
-			base.DefineCollection("Book.LoadByAuthorName",LoadByAuthorName); 
+			base.DefineCollection("Book.LoadByAuthorName",LoadByAuthorNameSQL); 
 		}
 	}
 }

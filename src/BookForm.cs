@@ -21,7 +21,7 @@ namespace Introduction
 		private System.Windows.Forms.TextBox TitleTxtBx;
 		private System.Windows.Forms.TextBox AuthorTxtBx;
 		private System.Windows.Forms.Label AuthorLbl;
-		private System.Windows.Forms.Label ReleaseDate;
+		private System.Windows.Forms.Label ReleaseDateLbl;
 		private System.Windows.Forms.DateTimePicker ReleasedDateTimePckr;
 		private System.Windows.Forms.Label GenderLbl;
 		private System.Windows.Forms.ComboBox GenderCmbBx;
@@ -74,7 +74,7 @@ namespace Introduction
 			this.TitleTxtBx = new System.Windows.Forms.TextBox();
 			this.AuthorTxtBx = new System.Windows.Forms.TextBox();
 			this.AuthorLbl = new System.Windows.Forms.Label();
-			this.ReleaseDate = new System.Windows.Forms.Label();
+			this.ReleaseDateLbl = new System.Windows.Forms.Label();
 			this.ReleasedDateTimePckr = new System.Windows.Forms.DateTimePicker();
 			this.GenderLbl = new System.Windows.Forms.Label();
 			this.GenderCmbBx = new System.Windows.Forms.ComboBox();
@@ -146,14 +146,14 @@ namespace Introduction
 			this.AuthorLbl.TabIndex = 8;
 			this.AuthorLbl.Text = "Author:";
 			// 
-			// ReleaseDate
+			// ReleaseDateLbl
 			// 
-			this.ReleaseDate.AutoSize = true;
-			this.ReleaseDate.Location = new System.Drawing.Point(16, 112);
-			this.ReleaseDate.Name = "ReleaseDate";
-			this.ReleaseDate.Size = new System.Drawing.Size(53, 17);
-			this.ReleaseDate.TabIndex = 10;
-			this.ReleaseDate.Text = "Released:";
+			this.ReleaseDateLbl.AutoSize = true;
+			this.ReleaseDateLbl.Location = new System.Drawing.Point(16, 112);
+			this.ReleaseDateLbl.Name = "ReleaseDateLbl";
+			this.ReleaseDateLbl.Size = new System.Drawing.Size(53, 17);
+			this.ReleaseDateLbl.TabIndex = 10;
+			this.ReleaseDateLbl.Text = "Released:";
 			// 
 			// ReleasedDateTimePckr
 			// 
@@ -251,7 +251,7 @@ namespace Introduction
 			this.Controls.Add(this.GenderCmbBx);
 			this.Controls.Add(this.GenderLbl);
 			this.Controls.Add(this.ReleasedDateTimePckr);
-			this.Controls.Add(this.ReleaseDate);
+			this.Controls.Add(this.ReleaseDateLbl);
 			this.Controls.Add(this.AuthorTxtBx);
 			this.Controls.Add(this.AuthorLbl);
 			this.Controls.Add(this.TitleTxtBx);

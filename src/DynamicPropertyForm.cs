@@ -59,7 +59,7 @@ namespace Introduction
 			base.Dispose( disposing );
 		}
 
-		#endregion Konstruktor & Dispose
+		#endregion
 
 		#region generated code
 

@@ -37,8 +37,6 @@ namespace OPF
 	/// </summary>
 	public class Persistent
 	{
-		private PersistentFlags _Flags;
-		private string _XmlDefinition = null;
 		private DynamicPropertiesManager _DynamicPropertiesManager = new DynamicPropertiesManager();
 		internal object _ID = null;
 		internal bool _Assigned = false;
@@ -49,18 +47,14 @@ namespace OPF
 
 		public Persistent(PersistentFlags PersistentFlags)
 		{
-			_Flags = PersistentFlags;
 		}
 
 		public Persistent(PersistentFlags PersistentFlags, string XmlDefinition)
 		{
-			_Flags = PersistentFlags;
-			_XmlDefinition = XmlDefinition;
 		}
 
 		public Persistent(string XmlDefinition)
 		{
-			_XmlDefinition = XmlDefinition;
 		}
 
 		/// <summary>
@@ -87,11 +81,8 @@ namespace OPF.Attributes
 	[AttributeUsage(AttributeTargets.Class)]
 	public class MapClassAttribute : Attribute
 	{
-		private string _TableName;
-
 		public MapClassAttribute(string TableName)
 		{
-			_TableName = TableName;
 		}
 	}
 
